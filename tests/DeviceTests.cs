@@ -46,7 +46,7 @@ namespace Gv_lcd_fw_update.Tests
         public void StringRulesOfTheTextGetters()
         {
             char[] szData = { 'a', 'b', '\0', 'c', 'd', 'e' };
-            Assert.Equal("ab", StringUtil.GetString(szData, 6));
+            Assert.Equal("ab", StringUtil.GetString(szData, 3, 0));
             Assert.Equal("de", StringUtil.GetString(szData, 2, 2));
             Assert.Equal("", StringUtil.GetString(szData, 2, 3));
             Assert.Empty(StringUtil.GetStringArray(szData, 2, -1));
