@@ -98,13 +98,14 @@ namespace Gv_lcd_fw_update
 
         /// <summary>
         /// All device and file work runs on a new thread. UI changes go through Dispatcher.Invoke
-        /// because the worker thread cannot touch WPF controls directly.
+        /// because the worker thread cannot touch WPF controls directly. The try sits inside the
+        /// thread, so an exception there (a config that fails to parse, for one) ends as a failure.
         /// </summary>
         private void Flashing()
         {
-            try
+            new Thread(() =>
             {
-                new Thread(() =>
+                try
                 {
                     #region ReadConfig
                     // ConnectToDatabase appends ".db", so this opens config.db, which
@@ -170,16 +171,36 @@ namespace Gv_lcd_fw_update
                     #endregion ReadConfig
 
                     #region GvCheck
-                    // Free is called before Init. If either fails, the thread ends with only a log
-                    // entry, and the UI and Close button are left unchanged.
+                    // Free is called before Init. A failure of either, or of the card query,
+                    // ends the update like the other failures below.
                     if (GvDisplayApi.Free()==false)
                     {
                         LogUtil.Error("MainWindow", "GvDisplayApi Free fail");
+                        Dispatcher.Invoke(new Action(() =>
+                        {
+                            tb_Content.Text = "Flash fail,display library free fail!";
+                            btn_Close.Visibility = System.Windows.Visibility.Visible;
+                        }));
+
+                        if (_IsSilentInstall)
+                        {
+                            System.Environment.Exit(0);
+                        }
                         return;
                     }
                     if (GvDisplayApi.Init() == false)
                     {
                         LogUtil.Error("MainWindow", "GvDisplayApi Init fail");
+                        Dispatcher.Invoke(new Action(() =>
+                        {
+                            tb_Content.Text = "Flash fail,display library init fail!";
+                            btn_Close.Visibility = System.Windows.Visibility.Visible;
+                        }));
+
+                        if (_IsSilentInstall)
+                        {
+                            System.Environment.Exit(0);
+                        }
                         return;
                     }
                     GVDISP_VGA_INFO stVgaInfo = new GVDISP_VGA_INFO();
@@ -189,6 +210,16 @@ namespace Gv_lcd_fw_update
                     var Ret = Invoke.GvDisplayDll.GvGetVgaInfo(ref stVgaInfo);
                     if (Ret != 0)
                     {
+                        Dispatcher.Invoke(new Action(() =>
+                        {
+                            tb_Content.Text = "Flash fail,get vga info fail!";
+                            btn_Close.Visibility = System.Windows.Visibility.Visible;
+                        }));
+
+                        if (_IsSilentInstall)
+                        {
+                            System.Environment.Exit(0);
+                        }
                         return;
                     }
                     // Only the first card is compared. With zero cards the model check is skipped
@@ -367,12 +398,22 @@ namespace Gv_lcd_fw_update
                         System.Environment.Exit(0);
                     }
                     return;
-                }).Start();
-            }
-            catch(Exception ea)
-            {
-                LogUtil.Error("Gv_lcd_fw_update.MainWindow", "Flashing fail:" + ea.Message);
-            }
+                }
+                catch(Exception ea)
+                {
+                    LogUtil.Error("Gv_lcd_fw_update.MainWindow", "Flashing fail:" + ea.Message);
+                    Dispatcher.Invoke(new Action(() =>
+                    {
+                        tb_Content.Text = "Flash fail," + ea.Message;
+                        btn_Close.Visibility = System.Windows.Visibility.Visible;
+                    }));
+
+                    if (_IsSilentInstall)
+                    {
+                        System.Environment.Exit(0);
+                    }
+                }
+            }).Start();
         }
 
         /// <summary>
@@ -409,7 +450,7 @@ namespace Gv_lcd_fw_update
                     var fileStream = System.Windows.Application.GetResourceStream(new Uri("pack://application:,,,/Gv_lcd_fw_update;component/resource/" + listFile[i]));
                     if (fileStream != null)
                     {
-                        var fileBytes = fileStream.Stream;
+                        using (var fileBytes = fileStream.Stream)
                         using (FileStream fs = File.Create(System.AppDomain.CurrentDomain.BaseDirectory + listFile[i]))
                         {
                             fileBytes.CopyTo(fs);

@@ -24,6 +24,13 @@ namespace Gv_lcd_fw_update.Tests
             Assert.Equal(new[] { "Stand-in graphics card" }, stVgaInfo.sDevDescs);
             Assert.Equal(new[] { "2026-01-01" }, stVgaInfo.sDrvDates);
             Assert.Equal(new[] { "1.0.0.0" }, stVgaInfo.sDrvVersions);
+
+            // The driver texts hold ten 32-char slots, so a sixth card still has its own.
+            stVgaInfo.nNumCards = 6;
+            "2026-06-06".CopyTo(0, stVgaInfo.szDrvDates, 5 * 32, 10);
+            "6.0.0.0".CopyTo(0, stVgaInfo.szDrvVersions, 5 * 32, 7);
+            Assert.Equal("2026-06-06", stVgaInfo.sDrvDates[5]);
+            Assert.Equal("6.0.0.0", stVgaInfo.sDrvVersions[5]);
         }
 
         [Fact]

@@ -125,18 +125,19 @@ namespace Gv_lcd_fw_update.CommonUtil
             try
             {
                 string sql = "select * from " + sTableName;
-                SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection);
-                SQLiteDataReader reader = command.ExecuteReader();
-
-                string sRet = "";
-                // Every row is read, but only the last row's value is kept. An empty table returns
-                // "".
-                while (reader.Read())
+                using (SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection))
+                using (SQLiteDataReader reader = command.ExecuteReader())
                 {
-                    sRet = reader[sColumnName].ToString();
-                }
+                    string sRet = "";
+                    // Every row is read, but only the last row's value is kept. An empty table
+                    // returns "".
+                    while (reader.Read())
+                    {
+                        sRet = reader[sColumnName].ToString();
+                    }
 
-                return sRet;
+                    return sRet;
+                }
             }
             catch (Exception ea)
             {

@@ -103,8 +103,8 @@ namespace Gv_lcd_fw_update.Models.GvDisplay
             wSSIDs = new ushort[10];
             wSVIDs = new ushort[10];
             // Under CharSet.Ansi each char marshals as one byte. The text buffers are fixed slots
-            // for up to 10 cards: 1000 = 10 × 100 for device paths, and 640 or 320 for the others,
-            // which the getters split at 64 chars per card.
+            // for up to 10 cards: 1000 = 10 × 100 for device paths, 640 = 10 × 64 for descriptions,
+            // and 320 = 10 × 32 for driver dates and versions.
             szDevInsPath = new char[1000];
             szDevDescs = new char[640];
             szDrvDates = new char[320];
@@ -145,8 +145,8 @@ namespace Gv_lcd_fw_update.Models.GvDisplay
         {
             get
             {
-                // 64-char slots, read only for the first nNumCards cards.
-                return StringUtil.GetStringArray(szDrvDates, 64, nNumCards);
+                // 32-char slots: 320 / 32 = 10 cards.
+                return StringUtil.GetStringArray(szDrvDates, 32, nNumCards);
             }
         }
 
@@ -157,8 +157,8 @@ namespace Gv_lcd_fw_update.Models.GvDisplay
         {
             get
             {
-                // 64-char slots, read only for the first nNumCards cards.
-                return StringUtil.GetStringArray(szDrvVersions, 64, nNumCards);
+                // 32-char slots: 320 / 32 = 10 cards.
+                return StringUtil.GetStringArray(szDrvVersions, 32, nNumCards);
             }
         }
     }
