@@ -8,7 +8,7 @@ namespace Gv_lcd_fw_update.Invoke
     /// to IAP, erase mode, set the flash table, submit the CRC, flash, then IAP back to AP. Every
     /// export returns a raw UInt32 status.
     /// </summary>
-    public class GvLedFWUpdateDll
+    public class GvLcdFwUpdateDll
     {
         private const string ModuleName = "GvLcdFwUpdate.dll";
 
