@@ -72,7 +72,7 @@ namespace Gv_lcd_fw_update.Api
         {
             try
             {
-                return GvLcdFwUpdateDll.I2CInitial(nIAPCodeSize) == 0 ? true : false;
+                return GvLcdFwUpdateDll.I2CInitial(nIAPCodeSize) == 0;
             }
             catch (Exception ex)
             {
@@ -86,7 +86,7 @@ namespace Gv_lcd_fw_update.Api
         {
             try
             {
-                return GvLcdFwUpdateDll.I2CReadFWVersion(nAPAddress, nAPDataSize, nI2C_Speed, ref fFWVersion) == 0 ? true : false;
+                return GvLcdFwUpdateDll.I2CReadFWVersion(nAPAddress, nAPDataSize, nI2C_Speed, ref fFWVersion) == 0;
             }
             catch (Exception ex)
             {
@@ -100,7 +100,7 @@ namespace Gv_lcd_fw_update.Api
         {
             try
             {
-                return GvLcdFwUpdateDll.I2CAPChangeToIAP(nAPAddress) == 0 ? true : false;
+                return GvLcdFwUpdateDll.I2CAPChangeToIAP(nAPAddress) == 0;
             }
             catch (Exception ex)
             {
@@ -113,7 +113,7 @@ namespace Gv_lcd_fw_update.Api
         {
             try
             {
-                return GvLcdFwUpdateDll.I2CIAPChangeToErase12ByteMode(nIAPAddress) == 0 ? true : false;
+                return GvLcdFwUpdateDll.I2CIAPChangeToErase12ByteMode(nIAPAddress) == 0;
             }
             catch (Exception ex)
             {
@@ -127,7 +127,7 @@ namespace Gv_lcd_fw_update.Api
         {
             try
             {
-                return GvLcdFwUpdateDll.I2CIAPSetAPFlashTable(nAPFileSize) == 0 ? true : false;
+                return GvLcdFwUpdateDll.I2CIAPSetAPFlashTable(nAPFileSize) == 0;
             }
             catch (Exception ex)
             {
@@ -144,7 +144,7 @@ namespace Gv_lcd_fw_update.Api
         {
             try
             {
-                return GvLcdFwUpdateDll.I2CIAPSubmitCRCAP(nIAPAddress) == 0 ? true : false;
+                return GvLcdFwUpdateDll.I2CIAPSubmitCRCAP(nIAPAddress) == 0;
             }
             catch (Exception ex)
             {
@@ -157,7 +157,7 @@ namespace Gv_lcd_fw_update.Api
         {
             try
             {
-                return GvLcdFwUpdateDll.I2CIAPFlashAP12ByteMode(nIAPAddress) == 0 ? true : false;
+                return GvLcdFwUpdateDll.I2CIAPFlashAP12ByteMode(nIAPAddress) == 0;
             }
             catch (Exception ex)
             {
@@ -171,7 +171,7 @@ namespace Gv_lcd_fw_update.Api
         {
             try
             {
-                return GvLcdFwUpdateDll.I2CIAPChangeToAP(nIAPAddress) == 0 ? true : false;
+                return GvLcdFwUpdateDll.I2CIAPChangeToAP(nIAPAddress) == 0;
             }
             catch (Exception ex)
             {
