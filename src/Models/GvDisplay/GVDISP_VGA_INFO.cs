@@ -19,37 +19,37 @@ namespace Gv_lcd_fw_update.Models.GvDisplay
         /// <summary>
         /// The type of each VGA card.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = Default.GVDISP_CARD_MAXNUM)]
         public VGA_TYPE[] nCardTypes;
 
         /// <summary>
         /// The size in MB bytes of the local memory of each VGA card.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = Default.GVDISP_CARD_MAXNUM)]
         public int[] nMemorySizes;
 
         /// <summary>
         /// The VID of each VGA card.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = Default.GVDISP_CARD_MAXNUM)]
         public ushort[] wVIDs;
 
         /// <summary>
         /// The DID of each VGA card.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = Default.GVDISP_CARD_MAXNUM)]
         public ushort[] wDIDs;
 
         /// <summary>
         /// The SSID of each VGA card.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = Default.GVDISP_CARD_MAXNUM)]
         public ushort[] wSSIDs;
 
         /// <summary>
         /// The SVID of each VGA card.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = Default.GVDISP_CARD_MAXNUM)]
         public ushort[] wSVIDs;
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace Gv_lcd_fw_update.Models.GvDisplay
         /// <summary>
         /// His PCIe Bus/Device/Function NO.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = Default.GVDISP_CARD_MAXNUM)]
         public GVDISP_VGA_LOC[] stLocs;
 
         /// <summary>
@@ -96,12 +96,12 @@ namespace Gv_lcd_fw_update.Models.GvDisplay
             // Each ByValArray must be allocated at exactly its SizeConst length before this struct
             // is passed by ref. nNumCards is reset so stale counts are never read.
             nNumCards = 0;
-            nCardTypes = new VGA_TYPE[10];
-            nMemorySizes = new int[10];
-            wVIDs = new ushort[10];
-            wDIDs = new ushort[10];
-            wSSIDs = new ushort[10];
-            wSVIDs = new ushort[10];
+            nCardTypes = new VGA_TYPE[Default.GVDISP_CARD_MAXNUM];
+            nMemorySizes = new int[Default.GVDISP_CARD_MAXNUM];
+            wVIDs = new ushort[Default.GVDISP_CARD_MAXNUM];
+            wDIDs = new ushort[Default.GVDISP_CARD_MAXNUM];
+            wSSIDs = new ushort[Default.GVDISP_CARD_MAXNUM];
+            wSVIDs = new ushort[Default.GVDISP_CARD_MAXNUM];
             // Under CharSet.Ansi each char marshals as one byte. The text buffers are fixed slots
             // for up to 10 cards: 1000 = 10 × 100 for device paths, 640 = 10 × 64 for descriptions,
             // and 320 = 10 × 32 for driver dates and versions.
@@ -109,7 +109,7 @@ namespace Gv_lcd_fw_update.Models.GvDisplay
             szDevDescs = new char[640];
             szDrvDates = new char[320];
             szDrvVersions = new char[320];
-            stLocs = new GVDISP_VGA_LOC[10];
+            stLocs = new GVDISP_VGA_LOC[Default.GVDISP_CARD_MAXNUM];
         }
 
         /// <summary>
