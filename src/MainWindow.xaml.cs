@@ -133,7 +133,6 @@ namespace Gv_lcd_fw_update
                     // connection open.
                     SqliteUtil.CloseDatabase(m_dbConn); //CloseDatabase
 
-                    #region ReadConfig
                     JObject jo = JObject.Parse(strJObject);
                     if (jo.Property("Info") == null || jo.Property("Info").ToString() == "")
                     {
@@ -167,7 +166,6 @@ namespace Gv_lcd_fw_update
                     int nAPAddress = Int32.Parse(joInfo["AP_ADDRESS"].ToString());
                     int nAPDataSize = Int32.Parse(joInfo["AP_DataSize"].ToString());
                     int nI2CSpeed = Int32.Parse(joInfo["I2C_Speed"].ToString());
-                    #endregion ReadConfig
                     #endregion ReadConfig
 
                     #region GvCheck
@@ -207,8 +205,7 @@ namespace Gv_lcd_fw_update
                     // The fixed arrays must exist at their SizeConst lengths before the struct is
                     // marshalled by ref.
                     stVgaInfo.Alloc();
-                    var Ret = Invoke.GvDisplayDll.GvGetVgaInfo(ref stVgaInfo);
-                    if (Ret != 0)
+                    if (Invoke.GvDisplayDll.GvGetVgaInfo(ref stVgaInfo) != 0)
                     {
                         Dispatcher.Invoke(new Action(() =>
                         {
@@ -228,8 +225,8 @@ namespace Gv_lcd_fw_update
                     {
                         // Example: SSID 0x1A3 becomes "1a3", then "01A3", which is the form the
                         // config value must match.
-                        string tmpPID = stVgaInfo.wSSIDs[0].ToString("x").PadLeft(4, '0').ToUpper();
-                        if(!sSSID.Equals(tmpPID))
+                        string sCardSSID = stVgaInfo.wSSIDs[0].ToString("x").PadLeft(4, '0').ToUpper();
+                        if(!sSSID.Equals(sCardSSID))
                         {
                             LogUtil.Error("Gv_lcd_fw_update.MainWindow", "Flash fail,card SSID not match!");
                             Dispatcher.Invoke(new Action(() =>
